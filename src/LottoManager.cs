@@ -251,10 +251,15 @@ public class LottoManager : MonoBehaviour {
 		// Stored as 1 so the wheel remembers it has already been used.
 		EncryptedPlayerPrefs.SetInt("Lotto", 1);
 		
-		// GameObject.Find only returns active objects, so these buttons must still be active at
-		// this point.
+		// GameObject.Find only returns active objects. In the menu the lotto button sits under
+		// objMenu, which the open lotto panel hides, so it is reached through objMenu there.
 		GameObject.Find("SpinButton").SetActive(false);
-		GameObject.Find("LottoButton").SetActive(false);
+		if(GameManager.Instance != null){
+			GameObject.Find("LottoButton").SetActive(false);
+		}
+		else{
+			MainMenuManager.Instance.objMenu.transform.FindChild("LottoButton").gameObject.SetActive(false);
+		}
 	}
 	
 	void UpdateUIHPPotion(){
