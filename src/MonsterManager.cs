@@ -430,7 +430,7 @@ public class MonsterManager : MonoBehaviour {
 		Vector3 temp = fx.transform.position;
 		temp.z = -5.0f;
 		fx.transform.position = temp;
-		FxManager.Instance.StartCoroutine(FxManager.Instance.PushGO("FX_Ghost", fx, 1.1f));
+		FxManager.Instance.StartCoroutine(FxManager.Instance.PushGO(fx.name, fx, 1.1f));
 	}
 	
 	void DropGem(){
@@ -540,7 +540,7 @@ public class MonsterManager : MonoBehaviour {
 	}
 	
 	int GetKnockbackChance(){
-		int chance = 10 + CharacterManager.Instance.weaponOption2 + GameManager.Instance.artifactAbility.kockbackRate;
+		int chance = 10 + CharacterManager.Instance.weaponOption1 + GameManager.Instance.artifactAbility.kockbackRate;
 		
 		if(GameManager.Instance.isEliteMode) {
 			chance = chance + CharacterManager.Instance.glovesOption1;
