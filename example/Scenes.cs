@@ -168,6 +168,7 @@ UI/Princess/Heart:HeartManager
 	public static void Boot(){
 		Engine.RegisterScene("Logo", () => Build(Logo));
 		Engine.LoadScene("Logo");
+		Engine.Frame();
 		Engine.LoadScene("MenuScene");
 	}
 

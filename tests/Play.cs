@@ -42,8 +42,8 @@ static class Play {
 	/// <summary>A new Story run with the knight, from the menu.</summary>
 	public static void NewStory(){
 		foreach(string m in new[] { "ClickNewGame", "StoryNewGame", "ActiveSelectCharacter", "SelectKnight" }) Tap("MainMenuManager " + m);
-		if(Shown("UI/Prologue")) Tap("MainMenuManager OnClick");
-		else Tap("MainMenuManager EquipArtifactOK");
+		if(Shown("UI/ArtifactPanel")) Tap("MainMenuManager EquipArtifactOK");
+		Tap("MainMenuManager OnClick");
 	}
 
 	public static object Field(object target, string name){
@@ -57,4 +57,18 @@ static class Play {
 	}
 
 	public static void NoErrors(){ Assert.Empty(Engine.Errors); }
+}
+
+static class Run {
+	/// <summary>A new Story run with no monster but the one spawned here, standing still at x.</summary>
+	public static MonsterManager Monster(float x = 300.0f){
+		if(Play.Game == null) Play.NewStory();
+		Play.Wait(0.04f);
+		Play.SetField(Play.Game, "nextSpawn", 1.0e6f);
+		GameObject.Find("LandManager").GetComponent<LandManager>().SetSpeed(0.0f);
+		Play.Game.spawnX = x;
+		Play.Call(Play.Game, "SpawnMonster");
+		Play.Wait(0.02f);
+		return (MonsterManager)UnityEngine.Object.FindObjectOfType(typeof(MonsterManager));
+	}
 }
