@@ -163,6 +163,9 @@ public class MenuTests {
 		Assert.True(Shown("UI/DialogSaveCloud") && !Shown("UI/CloudPanel"));
 		Tap("MainMenuManager AcceptSaveCloud");
 		Assert.False(Shown("UI/DialogSaveCloud"));
+		Tap("MainMenuManager OpenCloud");
+		Tap("MainMenuManager LoadFromCloud");
+		Assert.False(Shown("UI/CloudPanel"));
 		Tap("MainMenuManager OnCloudSaveState false");
 		Assert.Equal("Save to cloud Failed.", Text("UI/Message"));
 		Wait(1.6f);
