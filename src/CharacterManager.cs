@@ -38,6 +38,9 @@ public class CharacterManager : MonoBehaviour {
 
 	void Awake () {
 		instance = this;
+	}
+
+	void Start () {
 		LoadOption();
 		// Character 1 is the knight and 2 the sorcerer.
 		if(GameManager.Instance.selectCharacter == 2){
@@ -50,9 +53,6 @@ public class CharacterManager : MonoBehaviour {
 		skillAtk = skillAtk * (100 + helmetOption1 + pantsOption2 + glovesOption2) / 100;
 		hp = hpMax;
 		mana = manaMax;
-	}
-
-	void Start () {
 		UpdateUI();
 	}
 
