@@ -62,7 +62,6 @@ namespace UnityEngine {
 			if(from is GameObject) return;
 			for(Type t = from.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType){
 				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)){
-					if(from is Transform && f.Name.StartsWith("<")) continue;
 					if(from is MonoBehaviour && !f.IsPublic) continue;
 					if(f.Name == "children" || f.Name == "parentTransform") continue;
 					object v = f.GetValue(from);
