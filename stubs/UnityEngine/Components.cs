@@ -66,7 +66,6 @@ namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1.0f;
 		public float drag;
 		internal Vector3 force;
@@ -75,7 +74,6 @@ namespace UnityEngine {
 		public void AddForce(float x, float y, float z){ AddForce(new Vector3(x, y, z)); }
 
 		internal void Step(float dt){
-			if(isKinematic) return;
 			if(useGravity) velocity.y += -9.81f * dt;
 			velocity = velocity + force * (dt / mass);
 			force = Vector3.zero;
@@ -87,8 +85,6 @@ namespace UnityEngine {
 	/// <summary>A box of size x the object's scale, centred on it; overlaps send OnTriggerEnter.</summary>
 	public class Collider : Component {
 		public Vector3 size = Vector3.one;
-		public bool isTrigger = true;
-		public bool enabled = true;
 
 		internal bool Overlaps(Collider other){
 			Vector3 a = transform.position, b = other.transform.position;
@@ -99,7 +95,6 @@ namespace UnityEngine {
 
 	public class Renderer : Component {
 		public Material material = new Material();
-		public bool enabled = true;
 	}
 
 	/// <summary>Plays nothing aloud: it keeps what it would play, for the start's show.</summary>
@@ -142,12 +137,9 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3(float x, float y, float z){ this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y){ this.x = x; this.y = y; z = 0; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
@@ -176,7 +168,7 @@ namespace UnityEngine {
 		public override string ToString(){ return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Backspace }
+	public enum KeyCode { None, Escape }
 
 	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
 }

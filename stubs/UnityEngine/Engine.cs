@@ -113,7 +113,7 @@ namespace UnityEngine {
 
 		static void Physics(float dt){
 			foreach(Rigidbody r in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToArray()) r.Step(dt);
-			Collider[] cs = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToArray();
+			Collider[] cs = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for(int i = 0; i < cs.Length; i++){
 				for(int j = i + 1; j < cs.Length; j++){
@@ -197,7 +197,6 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 		public static float timeScale = 1.0f;
 		public static int frameCount { get; internal set; }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 	}
 
 	public static class Random {
@@ -299,10 +298,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value){ SetString(key, value.ToString()); }
 		public static void SetString(string key, string value){
 			Values[key] = value;
-			Save();
-		}
-		public static void DeleteKey(string key){
-			Values.Remove(key);
 			Save();
 		}
 		public static void DeleteAll(){

@@ -213,15 +213,11 @@ namespace UnityEngine {
 			return co;
 		}
 
-		public void StopAllCoroutines(){ Engine.coroutines.RemoveAll(c => c.owner == this); }
-
 		public void Invoke(string methodName, float time){
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time });
 		}
 
 		public void CancelInvoke(string methodName){ Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-
-		public bool IsInvoking(string methodName){ return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
 	}
 
 	public sealed class Coroutine {
