@@ -277,7 +277,7 @@ public class MonsterManager : MonoBehaviour {
 		temp.z = -5.0f;
 		fx_obj.transform.position = temp;
 		fx_obj.transform.eulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0.0f, 360.0f));
-		StartCoroutine(FxManager.Instance.PushGO("FX_Attack_Way", fx_obj, 0.6f));
+		FxManager.Instance.StartCoroutine(FxManager.Instance.PushGO("FX_Attack_Way", fx_obj, 0.6f));
 	}
 
 	bool IsCritical(){
@@ -639,7 +639,7 @@ public class MonsterManager : MonoBehaviour {
 		Vector3 temp = fx.transform.position;
 		temp.z = -5.0f;
 		fx.transform.position = temp;
-		StartCoroutine(FxManager.Instance.PushGO("FX_Explosion", fx, 0.6f));
+		FxManager.Instance.StartCoroutine(FxManager.Instance.PushGO("FX_Explosion", fx, 0.6f));
 		
 	}
 

@@ -94,12 +94,15 @@ public class GameTests {
 		Start(seed: 2);
 		MonsterManager m = Run.Monster();
 		m.hpMax = 3; m.hp = 1;
-		m.Hitted(3);
+		Game.artifactAbility.chanceExplosion = 100;
+		m.Hitted(0);
 		Assert.Equal(500, Game.resultData.score);
 		Assert.Equal(((int)(m.drop_money * 0.7f)).ToString(), Text("UI/Money"));
-		Assert.True(Shown("FxManager/FX_Ghost"));
+		Assert.True(Shown("FxManager/FX_Ghost") && Shown("FxManager/FX_Explosion"));
 		Wait(0.04f);
 		Assert.False(m.gameObject.activeSelf);
+		Wait(0.6f);
+		Assert.False(Shown("FxManager/FX_Explosion"));
 		MonsterManager m2 = Run.Monster();
 		Assert.Same(m, m2);
 		SetField(Game, "lastKillTime", Time.time);
@@ -121,6 +124,8 @@ public class GameTests {
 		m.hp = 1;
 		Tap(m.name + " OnPress true");
 		Assert.True(Game.HaveTechnicArtifact());
+		Wait(0.6f);
+		Assert.False(Shown("FxManager/FX_Attack_Way"));
 		m = Run.Monster();
 		SetField(Game, "comboKill", 9);
 		SetField(Game, "lastKillTime", Time.time);
