@@ -10,6 +10,10 @@ using System.Linq;
 using UnityEngine;
 
 public static class Program {
+	// Only a paid billing answer sends these; typed in, they would pass the purchase check.
+	static string[] PaidOnly = { "BuyInapp1_Confirm", "BuyInapp2_Confirm", "BuyInapp3_Confirm", "BuyInapp4_Confirm", "BuyInapp5_Confirm",
+		"ResultConfirmFromMiSDK", "SpinLotto", "PlaySpin", "StopSpin", "AddGem", "AddHPPotion", "AddManaPotion" };
+
 	public static void Main(){
 		Scenes.Register();
 		Scenes.Boot();
@@ -33,6 +37,8 @@ public static class Program {
 			Engine.Frame();
 		} else if(w.Length < 2){
 			Console.WriteLine("? " + line + "  (<object> <message> [argument] | key <key> | wait <seconds> | show)");
+		} else if(PaidOnly.Contains(w[1])){
+			Console.WriteLine(w[1] + " follows a paid purchase only");
 		} else {
 			GameObject go = GameObject.Find(w[0]);
 			if(go == null){

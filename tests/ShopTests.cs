@@ -10,7 +10,8 @@ public class ShopTests {
 		Assert.Equal("0", Text("UI/GemShopPanel/GemPanel/HPPotion/Label"));
 		Tap("UI/GemShopPanel BuyInapp5");
 		Assert.Equal("购买失败", Text("UI/Message"));
-		Assert.Equal(0, Pref("gem"));
+		foreach(string typed in new[] { "UI/GemShopPanel BuyInapp5_Confirm", "MainMenuManager SpinLotto", "MainMenuManager AddGem 1000", "MainMenuManager AddHPPotion 5" }) Tap(typed);
+		Assert.Equal((0, 0, false), (Pref("gem"), Pref("hpPotion"), Menu.isLottoPlaying));
 		Wait(1.6f);
 		Assert.False(Shown("UI/Message"));
 	}
