@@ -34,7 +34,7 @@ LogoManager:LogoManager SolviNex_Logo=LogoManager/SolviNex_Logo PelriNex_Logo=Lo
 -LogoManager/PelriNex_Logo";
 
 	static readonly string Menu = @"
-MainMenuManager:MainMenuManager labelTitle=UI/Title objMap1=UI/Map/Map1 objMap2=UI/Map/Map2 objContinue=UI/Menu/Continue objStartGame=UI/Menu/StartGame objNewGame=UI/Menu/NewGame objDialogNew=UI/DialogNew objDialogExit=UI/DialogExit objDialogSaveCloud=UI/DialogSaveCloud objArtifactPanel=UI/ArtifactPanel objCredit=UI/Credit objMenu=UI/Menu objPrologue=UI/Prologue objArtifactItem=Prefabs/ArtifactItem objArtifactLabel=UI/Menu/Artifacts objOptionWindow=UI/OptionPanel/Window objOptionPanel=UI/OptionPanel objCloudPanel=UI/CloudPanel objCloudIcon=UI/Menu/Cloud objCharacterPanel=UI/CharacterPanel objGemShopPanel=UI/GemShopPanel labelTooltip=UI/ArtifactPanel/Tooltip labelErrorLock=UI/ErrorLock labelErrorEndless=UI/ErrorEndless labelErrorCheat=UI/ErrorCheat labelMessage=UI/Message textureArtifact1=UI/ArtifactPanel/Slot1 textureArtifact2=UI/ArtifactPanel/Slot2 textureArtifact3=UI/ArtifactPanel/Slot3 lvArtfact1=UI/ArtifactPanel/Slot1/Label lvArtfact2=UI/ArtifactPanel/Slot2/Label lvArtfact3=UI/ArtifactPanel/Slot3/Label gameStateLabel=UI/Menu/GameState enFont=English chFont=ChineseSimplified unicodeFont=Unicode labelArtifact=UI/ArtifactPanel/Label labelEquip=UI/ArtifactPanel/Equip labelPrologue=UI/Prologue/Label labelTouch=UI/Prologue/Touch labelArtifactOk=UI/ArtifactPanel/OK/Label labelArtifactCancel=UI/ArtifactPanel/Cancel/Label exitGame=UI/DialogExit newGame=UI/DialogNew objModePanel=UI/ModePanel objArtifactLock=UI/ArtifactPanel/Lock objGooglePanel=UI/GooglePanel gridArtifact=UI/Menu/Artifacts/Grid prefabArtifact=Prefabs/ArtifactItem objLottoPanel=UI/LottoPanel labelGem=UI/Menu/Gem/Label
+MainMenuManager:MainMenuManager labelTitle=UI/Title objMap1=UI/Map/Map1 objMap2=UI/Map/Map2 objContinue=UI/Menu/Continue objStartGame=UI/Menu/StartGame objNewGame=UI/Menu/NewGame objDialogNew=UI/DialogNew objDialogExit=UI/DialogExit objDialogSaveCloud=UI/DialogSaveCloud objArtifactPanel=UI/ArtifactPanel objCredit=UI/Credit objMenu=UI/Menu objPrologue=UI/Prologue objArtifactItem=Prefabs/ArtifactItem objArtifactLabel=UI/Menu/Artifacts objOptionWindow=UI/OptionPanel/Window objOptionPanel=UI/OptionPanel objCloudPanel=UI/CloudPanel objCloudIcon=UI/Menu/Cloud objCharacterPanel=UI/CharacterPanel objGemShopPanel=UI/GemShopPanel labelTooltip=UI/ArtifactPanel/Tooltip labelErrorLock=UI/ErrorLock labelErrorEndless=UI/ErrorEndless labelErrorCheat=UI/ErrorCheat labelMessage=UI/Message textureArtifact1=UI/ArtifactPanel/Slot1 textureArtifact2=UI/ArtifactPanel/Slot2 textureArtifact3=UI/ArtifactPanel/Slot3 lvArtfact1=UI/ArtifactPanel/Slot1/Label lvArtfact2=UI/ArtifactPanel/Slot2/Label lvArtfact3=UI/ArtifactPanel/Slot3/Label gameStateLabel=UI/Menu/GameState enFont=English chFont=ChineseSimplified unicodeFont=Unicode labelArtifact=UI/ArtifactPanel/Label labelEquip=UI/ArtifactPanel/Equip labelPrologue=UI/Prologue/Label labelTouch=UI/Prologue/Touch labelArtifactOk=UI/ArtifactPanel/OK/Label labelArtifactCancel=UI/ArtifactPanel/Cancel/Label exitGame=UI/DialogExit newGame=UI/DialogNew objModePanel=UI/ModePanel objArtifactLock=UI/ArtifactPanel/Lock objGooglePanel=UI/GooglePanel gridArtifact=UI/Menu/Artifacts/Grid prefabArtifact=Prefabs/ArtifactItem objLottoPanel=UI/LottoPanel labelGem=UI/Gem/Label
 OptionManager:OptionManager
 UI scale=1/360,1/360,1/360
 UI/Map:MapManager Map1=UI/Map/Map1 Map2=UI/Map/Map2 scrollSpeed=-0.1
@@ -54,8 +54,8 @@ UI/Menu/highscoreLabel:UILabel
 UI/Menu/ArtifactsNum:UILabel
 UI/Menu/Artifacts:UILabel text=Artifacts
 UI/Menu/Artifacts/Grid:UIGrid
-UI/Menu/Gem
-UI/Menu/Gem/Label:UILabel
+UI/Gem
+UI/Gem/Label:UILabel
 " + Button("UI/Menu/Option") + Dialog("UI/DialogNew") + Dialog("UI/DialogExit") + Dialog("UI/DialogSaveCloud") + @"
 -UI/ModePanel
 UI/ModePanel/Label:UILabel text=Select_mode

@@ -94,6 +94,8 @@ public class GameManager : MonoBehaviour {
 		scoreLabel.text = resultData.score.ToString();
 		moneyLabel.text = resultData.money.ToString();
 		nextSpawn = Time.time + 1.0f;
+		GemTabManager.Instance.UpdateUIAll();
+		LottoManager.Instance.UpdateUIAll();
 		SoundManager.Instance.PlayBGM("sfx_bgm_stage_01", 1.0f);
 	}
 

@@ -18,7 +18,7 @@ public class MenuTests {
 		Assert.Equal(new[] { "1", "12" }, Obj("UI/Menu/Artifacts/Grid").GetComponentsInChildren<UITexture>().Select(t => t.name));
 		Assert.Equal("Lv.4", Text("UI/Menu/Artifacts/Grid/12/Label"));
 		Assert.Equal("1234", Text("highscoreLabel"));
-		Assert.Equal("7", Text("UI/Menu/Gem/Label"));
+		Assert.Equal("7", Text("UI/Gem/Label"));
 		Assert.StartsWith("oryx_16bit_background_0", Obj("UI/Map/Map1").renderer.material.mainTexture.name);
 		Assert.Equal("ChineseSimplified", Obj("Title").GetComponent<UILabel>().trueTypeFont.name);
 		Assert.True(Obj("SoundManager").GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip.name == "sfx_bgm_title_01"));

@@ -24,10 +24,8 @@ public class ShopTests {
 		Tap("UI/GemShopPanel BuyInapp3");
 		Assert.Equal("购买成功", Text("UI/Message"));
 		Assert.Equal((40, 4, 4), (Pref("gem"), Pref("hpPotion"), Pref("manaPotion")));
-		Assert.Equal("40", Menu.labelGem.text);
+		Assert.Equal("40", Text("UI/Gem/Label"));
 		Assert.Equal("4", Text("UI/GemShopPanel/GemPanel/ManaPotion/Label"));
-		Tap("MainMenuManager CloseGemShop");
-		Assert.Equal("40", Text("UI/Menu/Gem/Label"));
 	}
 
 	[Fact]
@@ -61,6 +59,7 @@ public class ShopTests {
 		Assert.False(Shown("UI/LottoPanel/SpinButton"));
 		int[] gems = { 0, 0, 100, 10, 0, 1 }, hp = { 0, 0, 0, 0, 2, 0 }, mana = { 0, 2, 0, 0, 0, 0 };
 		Assert.Equal((5 + gems[pick], hp[pick], mana[pick]), (Pref("gem"), Pref("hpPotion"), Pref("manaPotion")));
+		Assert.Equal((5 + gems[pick]).ToString(), Text("UI/Gem/Label"));
 		Tap("MainMenuManager CloseLotto");
 		Assert.True(Shown("UI/Menu") && !Shown("UI/Menu/LottoButton"));
 	}
@@ -69,6 +68,7 @@ public class ShopTests {
 	public void InGameLottoAndGemShopRewardTheCharacter(){
 		Start(seed: 5);
 		NewStory();
+		Assert.Equal(("0", "0"), (Text("UI/Shop/GemPanel/HPPotion/Label"), Text("UI/Lotto/ManaPotion/Label")));
 		Wait(0.04f);
 		SetField(Game, "nextSpawn", 1.0e6f);
 		Tap("ZenviraPackBillingDemo Billing 2");

@@ -62,7 +62,7 @@ namespace UnityEngine {
 			for(float t = 0; t < seconds - 0.0001f; t += FrameTime) Frame();
 		}
 
-		/// <summary>One frame: Start, FixedUpdate and physics, Update, coroutines and Invoke, LateUpdate, then a pending LoadLevel.</summary>
+		/// <summary>One frame: Start, FixedUpdate and physics, Update, coroutines and Invoke, LateUpdate, then a pending LoadLevel and the new scene's first frame.</summary>
 		public static void Frame(){
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -97,6 +97,8 @@ namespace UnityEngine {
 				string level = pendingLevel;
 				pendingLevel = null;
 				LoadScene(level);
+				// Unity shows a loaded scene only after its first frame (Start, Update).
+				Frame();
 			}
 		}
 
