@@ -39,13 +39,13 @@ public class GameManager : MonoBehaviour {
 	public int monsterLevel = 1;
 	public float spawnX = 700.0f;
 
-	const int MAX_ARTIFACT_LEVEL = 10;
-	const float COMBO_TIME = 2.0f;
+	int maxArtifactLevel = 10;
+	float comboTime = 2.0f;
 	// The "…Level" keys of artifacts 11 to 20, as the menu reads them.
-	static readonly string[] artifactLevelKeys = {"NecklaceManaLevel","NecklaceTreasureLevel","JewelProtectectionLevel","SpellBookRecluseLevel","SpellBookDestroyerLevel","RingHealthLevel","RingManaLevel","FeatherGriffonLevel","CandlestickLuckLevel","LampMagicLevel"};
+	string[] artifactLevelKeys = {"NecklaceManaLevel","NecklaceTreasureLevel","JewelProtectectionLevel","SpellBookRecluseLevel","SpellBookDestroyerLevel","RingHealthLevel","RingManaLevel","FeatherGriffonLevel","CandlestickLuckLevel","LampMagicLevel"};
 	// Places in the menu's "artifact" flags (1-based) of the two artifacts won in play.
-	const int TECHNIC_ARTIFACT = 9;
-	const int DEATH_ARTIFACT = 10;
+	int technicArtifact = 9;
+	int deathArtifact = 10;
 
 	GameState state = GameState.PLAY;
 	List<MonsterProperty> monsterTable = new List<MonsterProperty>();
@@ -154,7 +154,11 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void SetState(GameState newState){
 		state = newState;
-		Time.timeScale = (state == GameState.PAUSE) ? 0.0f : 1.0f;
+		if(state == GameState.PAUSE){
+			Time.timeScale = 0.0f;
+		} else {
+			Time.timeScale = 1.0f;
+		}
 	}
 
 	/// <summary>
@@ -183,7 +187,12 @@ public class GameManager : MonoBehaviour {
 			bossSpawned = true;
 			return boss;
 		}
-		List<MonsterProperty> list = monsterTable.FindAll(m => m != boss && m.level <= monsterLevel);
+		List<MonsterProperty> list = new List<MonsterProperty>();
+		foreach(MonsterProperty data in monsterTable){
+			if(data != boss && data.level <= monsterLevel){
+				list.Add(data);
+			}
+		}
 		return list[Random.Range(Mathf.Max(0, list.Count - 3), list.Count)];
 	}
 
@@ -191,10 +200,17 @@ public class GameManager : MonoBehaviour {
 		GameObject go = monsterPool.pop();
 		if(go == null) return;
 		MonsterProperty data = PickMonster();
-		bool boss = (data.name == "Red Dragon");
-		int type = (isEliteMode && !boss) ? 1 : 0;
-		float size = boss ? 256.0f : (type == 1 ? 192.0f : 128.0f);
-		float ground = boss ? -90.0f : (type == 1 ? -125.0f : -155.0f);
+		int type = 0;
+		float size = 128.0f;
+		float ground = -155.0f;
+		if(data.name == "Red Dragon"){
+			size = 256.0f;
+			ground = -90.0f;
+		} else if(isEliteMode){
+			type = 1;
+			size = 192.0f;
+			ground = -125.0f;
+		}
 		go.transform.localScale = new Vector3(size, size, 1.0f);
 		go.transform.localPosition = new Vector3(spawnX, ground, 0.0f);
 		go.rigidbody.velocity = Vector3.zero;
@@ -264,10 +280,10 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// MonsterManager asks before it adds the kill, so the count includes the kill being made:
-	/// kills less than COMBO_TIME apart make one combo.
+	/// kills less than comboTime apart make one combo.
 	/// </summary>
 	public int GetMonsterKillCount(){
-		if(Time.time - lastKillTime <= COMBO_TIME){
+		if(Time.time - lastKillTime <= comboTime){
 			return comboKill + 1;
 		}
 		return 1;
@@ -297,10 +313,14 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Counts the hits in the air that follow each other within COMBO_TIME.
+	/// Counts the hits in the air that follow each other within comboTime.
 	/// </summary>
 	public void DisplayHitCombo(){
-		hitCombo = (Time.time - lastHitTime <= COMBO_TIME) ? hitCombo + 1 : 1;
+		if(Time.time - lastHitTime <= comboTime){
+			hitCombo++;
+		} else {
+			hitCombo = 1;
+		}
 		lastHitTime = Time.time;
 		hitLabel.text = hitCombo.ToString() + "HIT";
 		ShowForSeconds(hitLabel.gameObject, "HideHitCombo", 1.0f);
@@ -315,7 +335,11 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void PickupDamage(int damage, GameObject target, bool critical){
 		damageLabel.text = damage.ToString();
-		damageLabel.color = critical ? new Color32(255, 255, 0, 255) : new Color32(255, 255, 255, 255);
+		if(critical){
+			damageLabel.color = new Color32(255, 255, 0, 255);
+		} else {
+			damageLabel.color = new Color32(255, 255, 255, 255);
+		}
 		damageLabel.transform.localPosition = target.transform.localPosition + new Vector3(0.0f, 60.0f, 0.0f);
 		ShowForSeconds(damageLabel.gameObject, "HideDamage", 0.5f);
 	}
@@ -390,26 +414,26 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public bool HaveTechnicArtifact(){
-		return HaveArtifact(TECHNIC_ARTIFACT);
+		return HaveArtifact(technicArtifact);
 	}
 
 	public void SetTechicArtifact(){
-		SetArtifact(TECHNIC_ARTIFACT);
-		PlayEffectUseArtifact(TECHNIC_ARTIFACT);
+		SetArtifact(technicArtifact);
+		PlayEffectUseArtifact(technicArtifact);
 	}
 
 	public bool HaveDeathArtifact(){
-		return HaveArtifact(DEATH_ARTIFACT);
+		return HaveArtifact(deathArtifact);
 	}
 
 	public void SetDeathArtifact(){
-		SetArtifact(DEATH_ARTIFACT);
-		PlayEffectUseArtifact(DEATH_ARTIFACT);
+		SetArtifact(deathArtifact);
+		PlayEffectUseArtifact(deathArtifact);
 	}
 
 	public bool IsAllArifactMaxLevel(){
 		for(int num = 11; num <= 20; num++){
-			if(GetArtifactLevel(num) < MAX_ARTIFACT_LEVEL) return false;
+			if(GetArtifactLevel(num) < maxArtifactLevel) return false;
 		}
 		return true;
 	}
@@ -420,7 +444,7 @@ public class GameManager : MonoBehaviour {
 	public void GetArtifactForEndless(){
 		List<int> list = new List<int>();
 		for(int num = 11; num <= 20; num++){
-			if(GetArtifactLevel(num) < MAX_ARTIFACT_LEVEL) list.Add(num);
+			if(GetArtifactLevel(num) < maxArtifactLevel) list.Add(num);
 		}
 		int pick = list[Random.Range(0, list.Count)];
 		SetArtifact(pick);
