@@ -9,7 +9,6 @@ public class OptionManager : MonoBehaviour {
 
 	public bool bMusic = true;
 	public bool bSound = true;
-	public bool bVibrate = true;
 
 	public static OptionManager Instance{
 		get{ return instance; }
@@ -22,7 +21,6 @@ public class OptionManager : MonoBehaviour {
 	public void LoadOption(){
 		bMusic = PlayerPrefs.GetInt("OptionMusic", 1) == 1;
 		bSound = PlayerPrefs.GetInt("OptionSound", 1) == 1;
-		bVibrate = PlayerPrefs.GetInt("OptionVibrate", 1) == 1;
 	}
 
 	public void OpenOption(){

@@ -36,26 +36,19 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Mutes the effects when the saved sound option is off, and the music when the music option is.
+	/// Mutes the effects when the sound option that OptionManager loaded is off, and the music when
+	/// the music option is.
 	/// </summary>
 	public void ApplySFXOption(){
-		sfxSource.mute = PlayerPrefs.GetInt("OptionSound", 1) == 0;
-		bgmSource.mute = PlayerPrefs.GetInt("OptionMusic", 1) == 0;
+		sfxSource.mute = !OptionManager.Instance.bSound;
+		bgmSource.mute = !OptionManager.Instance.bMusic;
 	}
 
 	public void Play_Effect_Sound(string name, bool loop){
-		if(!clips.ContainsKey(name)) return;
-		if(loop){
-			sfxSource.clip = clips[name];
-			sfxSource.loop = true;
-			sfxSource.Play();
-		} else {
-			sfxSource.PlayOneShot(clips[name]);
-		}
+		sfxSource.PlayOneShot(clips[name]);
 	}
 
 	public void PlayBGM(string name, float volume){
-		if(!clips.ContainsKey(name)) return;
 		bgmSource.clip = clips[name];
 		bgmSource.volume = volume;
 		bgmSource.loop = true;
