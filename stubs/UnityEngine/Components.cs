@@ -50,7 +50,6 @@ namespace UnityEngine {
 		public void Translate(Vector3 translation){
 			position = position + Rotate(translation, eulerAngles);
 		}
-		public void Translate(float x, float y, float z){ Translate(new Vector3(x, y, z)); }
 
 		// Unity's order: around z, then x, then y.
 		static Vector3 Rotate(Vector3 v, Vector3 euler){
@@ -147,8 +146,6 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b){ return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b){ return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d){ return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a){ return a * d; }
-		public static Vector3 operator /(Vector3 a, float d){ return new Vector3(a.x / d, a.y / d, a.z / d); }
 		public static Vector3 Scale(Vector3 a, Vector3 b){ return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b){ return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t){
