@@ -156,8 +156,9 @@ public class GameTests {
 		Assert.Equal(10000, Pref("highscore"));
 		Tap("MainMenuManager ClickNewGame");
 		Tap("MainMenuManager EndlessNewGame");
-		Wait(0.02f);
+		Assert.False(Shown("UI/ErrorEndless"));
 		Assert.Equal("MainScene", Application.loadedLevelName);
+		Assert.True(Game.isEndlessMode);
 		NoErrors();
 	}
 

@@ -79,17 +79,6 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void EndlessOpensOnceAKingdomIsSavedAndStartsAtOnce(){
-		Start();
-		Saved(("saveKingdom", 1));
-		Tap("MainMenuManager ClickNewGame");
-		Tap("MainMenuManager EndlessNewGame");
-		Assert.False(Shown("UI/ErrorEndless"));
-		Assert.Equal("MainScene", Application.loadedLevelName);
-		Assert.True(Game.isEndlessMode);
-	}
-
-	[Fact]
 	public void ContinueResumesTheSavedRun(){
 		Start();
 		Saved(("GameState", "continue"), ("Level", 3), ("Score", 4200));
