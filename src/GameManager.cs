@@ -173,8 +173,8 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void UpdateEliteMode(){
-		// Every fifth level sends elite monsters.
-		isEliteMode = (monsterLevel % 5 == 0);
+		// Every seventh level sends elite monsters.
+		isEliteMode = (monsterLevel % 7 == 0);
 	}
 
 	/// <summary>
