@@ -105,11 +105,17 @@ public class MainMenuManager : MonoBehaviour {
 			else if(objOptionPanel.activeSelf){
 				objOptionPanel.SetActive(false);
 				objMenu.SetActive (true);}
+			else if(objPrologue.activeSelf){
+				objPrologue.SetActive (false);
+				EquipArtifactCancel ();}
+			else if(objArtifactPanel.activeSelf){ EquipArtifactCancel ();}
 			else if(objModePanel.activeSelf){	objModePanel.SetActive (false);}
 			else if(objGooglePanel.activeSelf){	objGooglePanel.SetActive (false);}
 			else if(objDialogSaveCloud.activeSelf){ objDialogSaveCloud.SetActive (false);}
 			else if (objCharacterPanel.activeSelf){ objCharacterPanel.SetActive (false);}
 			else if(objLottoPanel.activeSelf){ CloseLotto();}
+			else if(objGemShopPanel.activeSelf){ CloseGemShop();}
+			else if(objCloudPanel.activeSelf){ CloseCloud();}
 			else{AcceptExit ();}
 		}
 
@@ -291,9 +297,10 @@ public class MainMenuManager : MonoBehaviour {
 		objModePanel.SetActive (false);
 		objMenu.SetActive (true);
 		InitCharaterArtifact();
-		// Restores the mode saved by StoryNewGame or EndlessNewGame, so cancelling does not leave
-		// the new mode in place.
+		// Restores the mode saved by StoryNewGame or EndlessNewGame, and the saved state, so
+		// cancelling does not leave the new mode or state in place.
 		gameMode = prevGameMode;
+		gameState = EncryptedPlayerPrefs.GetString ("GameState", "new");
 	}
 	public void NewGame(){
 		gameState = "new";
@@ -755,7 +762,7 @@ public class MainMenuManager : MonoBehaviour {
 	/// Menu buttons are ignored while any modal panel is open, so two panels cannot stack up.
 	/// </summary>
 	bool CanUseMenu(){
-		if(	objDialogNew.activeSelf || objDialogExit.activeSelf || objGooglePanel.activeSelf || objModePanel.activeSelf || objDialogSaveCloud.activeSelf || objCharacterPanel.activeSelf || objGemShopPanel.activeSelf){
+		if(	objDialogNew.activeSelf || objDialogExit.activeSelf || objGooglePanel.activeSelf || objModePanel.activeSelf || objDialogSaveCloud.activeSelf || objCharacterPanel.activeSelf || objGemShopPanel.activeSelf || objCloudPanel.activeSelf){
 			return false;
 		}
 		return true;

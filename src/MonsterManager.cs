@@ -314,6 +314,7 @@ public class MonsterManager : MonoBehaviour {
 					hp_factor = 2.0f;
 				}
 				hp = (int)(data.hp * hp_factor);
+				hpMax = hp;
 			}
 			
 		} else if(type == 1){
