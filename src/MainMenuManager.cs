@@ -692,7 +692,7 @@ public class MainMenuManager : MonoBehaviour {
 		}
 		return highscore;
 	}
-	void ProceedCheatUser(string temp){
+	void ProceedCheatUser(string valueName){
 		labelErrorCheat.gameObject.SetActive (true);
 		Application.Quit();
 	}

@@ -241,16 +241,16 @@ public class MonsterManager : MonoBehaviour {
 			GameManager.Instance.ActiveTutorialTipAir();
 		}
 
-		int yy = -155;
+		int groundY = -155;
 		if(isElite){
-			yy = -125;
+			groundY = -125;
 		} else if(myTransform.localScale.x == 256.0f){
-			yy = -90;
+			groundY = -90;
 		}
 		
 		temp = myTransform.localPosition;
-		if (temp.y <= yy) {
-			temp.y = yy + 1;
+		if (temp.y <= groundY) {
+			temp.y = groundY + 1;
 		}
 		myTransform.localPosition = temp;
 		rigidbody.velocity = Vector3.zero;
@@ -354,7 +354,7 @@ public class MonsterManager : MonoBehaviour {
 		pool.push(obj);
 	}
 	
-	void DeathProcess(int foodType, int attackType){
+	void DeathProcess(int sfxType, int attackType){
 		
 		SetState(MonState.DEAD);
 		
